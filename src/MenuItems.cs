@@ -2334,7 +2334,7 @@ public class MenuItems : MonoBehaviour
 			}
 			else
 			{
-				OnlineGame.JoinNetworkGame(null);
+				OnlineGame.JoinNetworkGame((string)null);
 			}
 			break;
 		case MenuItemActions.CancelServer:

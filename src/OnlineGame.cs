@@ -369,7 +369,7 @@ public class OnlineGame : MonoBehaviour {
             builder.AppendLine(player.network.ToString());
         }
         builder.AppendLine("<PLAYEREND>");
-        return builder.ToString().Replace(Environment.NewLine, ";");
+        return builder.ToString().Replace(System.Environment.NewLine, ";");
     }
 
     private int DecodeGameMode(string encoded, out GameMode gameMode) {

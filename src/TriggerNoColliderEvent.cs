@@ -1,0 +1,1 @@
+public delegate void TriggerNoColliderEvent(object sender, int id);
