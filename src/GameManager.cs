@@ -168,6 +168,7 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 		turnStarted = true;
+		SelectCard(selX, selY);
 		StartTurn(players.FindIndex(p => !p.Removed));
 	}
 
