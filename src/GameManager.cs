@@ -510,18 +510,23 @@ public class GameManager : MonoBehaviour {
 		List<Card> other = free.FindAll(c => !matching.Contains(c));
 		double roll = powerRandom.NextDouble();
 		if (mode.PowerUps && roll < POWER_CHANCE && !cards.Exists(c => c.PowerUp) && other.Count > 0) {
-			Card card = other[powerRandom.Next(other.Count)];
-			card.PowerUp = true;
-			litPowers[card] = (Powers)(1 + powerRandom.Next(4));
-			SoundEffect.PlayPowerFind(1.2f);
+			Light(other[powerRandom.Next(other.Count)], (Powers)(1 + powerRandom.Next(4)));
 		}
 		else if (mode.PowerDowns && roll >= POWER_CHANCE && roll < 2 * POWER_CHANCE && !cards.Exists(c => c.PowerDown) && free.Count > 0) {
 			List<Card> from = matching.Count > 0 && (powerRandom.Next(2) == 0 || other.Count == 0) ? matching : other;
-			Card card = from[powerRandom.Next(from.Count)];
-			card.PowerDown = true;
-			litPowers[card] = (Powers)(10 + powerRandom.Next(3));
-			SoundEffect.PlayPowerFind(0.8f);
+			Light(from[powerRandom.Next(from.Count)], (Powers)(10 + powerRandom.Next(3)));
 		}
+	}
+
+	/// <summary>
+	/// Lights the card with the power that flipping it gives.
+	/// </summary>
+	internal void Light(Card card, Powers power) {
+		bool up = (int)power < 9;
+		card.PowerUp = up;
+		card.PowerDown = !up;
+		litPowers[card] = power;
+		SoundEffect.PlayPowerFind(up ? 1.2f : 0.8f);
 	}
 
 	IEnumerator WaitForFlips() {

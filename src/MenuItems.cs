@@ -1387,6 +1387,13 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
+					actionParam = "Start Online Game;PLAYERS;0;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0;0PLAYER_TYPE;0;1PLAYER_TYPE;2;2PLAYER_TYPE;2;3PLAYER_TYPE;2;",
+					name = "Facebook Game",
+					itemHelpRecord = "FACEBOOK GAME"
+				},
+				new MenuItemData
+				{
+					action = MenuItemActions.OpenMenu,
 					actionParam = "Main Menu",
 					name = "Back"
 				}

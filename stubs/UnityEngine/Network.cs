@@ -135,16 +135,25 @@ namespace UnityEngine
 				}
 				int id = int.Parse(first[1], CultureInfo.InvariantCulture);
 				Post(s, () => { self = new NetworkPlayer(id); clientUp = true; Host.Broadcast("OnConnectedToServer"); });
-				Listen(r, s, Execute, () => { Shutdown(); Host.Broadcast("OnDisconnectedFromServer"); });
+				Listen(r, s, Execute, Disconnected);
 			});
 			return NetworkConnectionError.NoError;
 		}
 
 		public static void Disconnect() {
-			bool was = serverUp || clientUp;
 			if (serverUp) MasterServer.UnregisterHost();
+			if (serverUp || clientUp) Disconnected();
+			else Shutdown();
+		}
+
+		// As in Unity, isServer/isClient still tell the role while OnDisconnectedFromServer runs.
+		static void Disconnected() {
+			bool wasServer = serverUp, wasClient = clientUp;
 			Shutdown();
-			if (was) Host.Broadcast("OnDisconnectedFromServer");
+			serverUp = wasServer;
+			clientUp = wasClient;
+			Host.Broadcast("OnDisconnectedFromServer");
+			serverUp = clientUp = false;
 		}
 
 		static int Begin() {
