@@ -543,6 +543,9 @@ public class GameManager : MonoBehaviour {
 		busy = true;
 		yield return StartCoroutine(WaitForFlips());
 		yield return new WaitForSeconds(LOOK_TIME);
+		while (Frozen) {
+			yield return null;
+		}
 		foreach (Card card in faceUp) {
 			card.Flip();
 		}
@@ -572,11 +575,25 @@ public class GameManager : MonoBehaviour {
 		Player player = Current;
 		yield return StartCoroutine(WaitForFlips());
 		yield return new WaitForSeconds(0.3f);
+		while (Frozen) {
+			yield return null;
+		}
 		foreach (Card card in faceUp) {
 			card.Taken = true;
 			card.Highlight = card.Hint = false;
 			card.AddToDeck(player.deck);
 			Environment.CardCollect(card.transform.position);
+		}
+		// The highlight moves from the taken card to the nearest card still in play.
+		Card selected = grid[selX, selY];
+		Card nearest = null;
+		foreach (Card card in cards) {
+			if (!card.Taken && (nearest == null || Mathf.Abs(card.Xpos - selX) + Mathf.Abs(card.Ypos - selY) < Mathf.Abs(nearest.Xpos - selX) + Mathf.Abs(nearest.Ypos - selY))) {
+				nearest = card;
+			}
+		}
+		if (selected.Taken && nearest != null) {
+			SelectCard(nearest.Xpos, nearest.Ypos);
 		}
 		if (!player.IsExternal) {
 			PlayerStats.CardsCollected(faceUp.Count);

@@ -11,7 +11,7 @@ public class FlockBehaviour : MonoBehaviour
 
 	void Start() {
 		home = transform.position;
-		target = home;
+		target = new Vector3(home.x, 0f, home.z);
 	}
 
 	void Update() {
