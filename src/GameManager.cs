@@ -73,6 +73,13 @@ public class GameManager : MonoBehaviour {
 		get { return players[current]; }
 	}
 
+	/// <summary>
+	/// The player of this device, whose statistics are kept: the first local human seat.
+	/// </summary>
+	private Player LocalPlayer {
+		get { return players.Find(p => !p.IsExternal); }
+	}
+
 	public void Init(GameMode gameMode, int? seed) {
 		if (Playing) {
 			EndGame();
@@ -450,7 +457,7 @@ public class GameManager : MonoBehaviour {
 		foreach (Player p in players) {
 			if (p.ai != null) p.ai.CardSeen(card);
 		}
-		if (!player.IsExternal) {
+		if (player == LocalPlayer) {
 			PlayerStats.CardFlipped();
 		}
 		if (card.PowerUp || card.PowerDown) {
@@ -482,7 +489,7 @@ public class GameManager : MonoBehaviour {
 		else {
 			SoundEffect.PlayPowerDown(1f);
 		}
-		if (!player.IsExternal) {
+		if (player == LocalPlayer) {
 			PlayerStats.PowerCollected(up);
 		}
 	}
@@ -595,7 +602,7 @@ public class GameManager : MonoBehaviour {
 		if (selected.Taken && nearest != null) {
 			SelectCard(nearest.Xpos, nearest.Ypos);
 		}
-		if (!player.IsExternal) {
+		if (player == LocalPlayer) {
 			PlayerStats.CardsCollected(faceUp.Count);
 		}
 		faceUp.Clear();
@@ -613,6 +620,10 @@ public class GameManager : MonoBehaviour {
 
 	IEnumerator GameOver() {
 		gameOver = true;
+		// The sides end one after the other; a side that already ended is no lost connection.
+		if (mode.OnlineGame) {
+			OnlineGame.endingGame = true;
+		}
 		UpdateHUD();
 		// Lets the last cards land on the deck.
 		yield return new WaitForSeconds(1f);
@@ -633,7 +644,7 @@ public class GameManager : MonoBehaviour {
 			result = "Draw: " + string.Join(", ", winners.ConvertAll(p => p.name).ToArray());
 		}
 		StripeMessage.Show(result);
-		Player local = players.Find(p => !p.IsExternal);
+		Player local = LocalPlayer;
 		if (local != null) {
 			PlayerStats.GameFinished(mode, local.deck.Score, winners.Count == 1 && winners[0] == local, winners.Count > 1 && winners.Contains(local), clock);
 		}
