@@ -10,6 +10,4 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = string.Empty;
 	public Color color = Color.white;
-
-	public void Commit() { }
 }

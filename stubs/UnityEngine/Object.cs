@@ -29,18 +29,8 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object clone = Cloner.Clone(original);
-			Transform t = clone is GameObject ? ((GameObject)clone).transform : ((Component)clone).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return clone;
-		}
-
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, Time.time + t); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object {
 			T[] all = FindObjectsOfType<T>();
@@ -65,8 +55,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; private set; }
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] components) {
 			this.name = name;
@@ -134,7 +122,6 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) {
 			foreach (Component c in components.ToArray()) {
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -142,23 +129,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void BroadcastMessage(string methodName, object value = null) {
-			SendMessage(methodName, value);
-			foreach (Transform child in transform.children.ToArray()) if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(methodName, value);
-		}
-
-		public bool CompareTag(string t) { return tag == t; }
-
-		public static GameObject Find(string name) {
-			foreach (GameObject go in Engine.Objects()) if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 	}
@@ -168,23 +142,14 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value = null) { gameObject.BroadcastMessage(methodName, value); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public Light light { get { return gameObject.light; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public NetworkView networkView { get { return gameObject.networkView; } }
 	}
@@ -217,23 +182,14 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Vector3 InverseTransformPoint(Vector3 p) {
 			Vector3 s = lossyScale;
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-
-		public void Translate(Vector3 v) { localPos += v; }
-		public void Rotate(Vector3 euler) { localRot = localRot * Quaternion.Euler(euler); }
-		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position, Vector3.up); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
@@ -255,9 +211,6 @@ namespace UnityEngine
 			Engine.ActivationChanged(gameObject, was);
 		}
 
-		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string path) {
@@ -270,9 +223,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { return this == p || (parentT != null && parentT.IsChildOf(p)); }
 	}
 
 	/// <summary>Instantiate: clones a hierarchy, copying serialized fields and pointing references

@@ -11,10 +11,7 @@ namespace UnityEngine
 
 	public class Texture : Object { }
 
-	public class AudioClip : Object
-	{
-		public float length = 1f;
-	}
+	public class AudioClip : Object { }
 
 	public class Material : Object
 	{
@@ -39,14 +36,11 @@ namespace UnityEngine
 		public float GetFloat(string property) { object v; return props.TryGetValue(property, out v) ? (float)v : 0f; }
 		public void SetVector(string property, Vector4 value) { props[property] = value; }
 		public Vector4 GetVector(string property) { object v; return props.TryGetValue(property, out v) ? (Vector4)v : Vector4.zero; }
-		public bool HasProperty(string property) { return props.ContainsKey(property); }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 		Material[] shared = new Material[0];
 		bool instanced;
 
@@ -68,13 +62,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; instanced = true; }
 		}
-
-		public Material[] materials {
-			get { for (int i = 0; i < shared.Length; i++) if (!instanced && shared[i] != null) shared[i] = new Material(shared[i]); instanced = true; return (Material[])shared.Clone(); }
-			set { shared = (Material[])value.Clone(); instanced = true; }
-		}
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -82,14 +69,9 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
 	public enum LightShadows { None, Hard, Soft }
 	public enum LightType { Spot, Directional, Point, Area }
@@ -97,10 +79,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public LightShadows shadows = LightShadows.None;
-		public LightType type = LightType.Directional;
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
 	}
 
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -111,17 +89,9 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public int cullingMask = -1;
-		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public static Camera main {
 			get {
@@ -136,22 +106,8 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 p) {
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			float halfH = orthographic ? orthographicSize : local.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			return new Vector3(local.x / (2f * halfH * aspect) + 0.5f, local.y / (2f * halfH) + 0.5f, local.z);
-		}
-
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-	}
-
-	public struct Rect
-	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public class AudioSource : Behaviour
@@ -160,36 +116,21 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		float playStart = -1f;
 
-		public bool isPlaying { get { return playStart >= 0f && (loop || clip == null || Time.time - playStart < clip.length / Mathf.Max(0.01f, pitch)); } }
 		public void Play() { playStart = Time.time; }
-		public void Stop() { playStart = -1f; }
-		public void Pause() { playStart = -1f; }
-		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { playStart = Time.time; }
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-	}
+	public class AudioListener : Behaviour { }
 
 	public class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		public float startSize = 1f;
-		public float startSpeed = 1f;
-		public float emissionRate = 10f;
-		public bool loop = true;
 		public int particleCount { get; private set; }
 		public bool isPlaying { get; private set; }
 
 		public void Emit(int count) { particleCount += count; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void Clear() { particleCount = 0; }
 	}
 }

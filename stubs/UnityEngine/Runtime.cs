@@ -13,11 +13,7 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static int frameCount { get; private set; }
 		public static int renderedFrameCount { get { return frameCount; } }
-		public static float fixedDeltaTime = 1f / 60f;
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 
 		internal static void Reset() { time = 0f; frameCount = 0; deltaTime = 0f; }
 
@@ -29,13 +25,6 @@ namespace UnityEngine
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	public struct Touch
-	{
-		public Vector2 position;
-		public TouchPhase phase;
-		public int fingerId;
-	}
 
 	public static class Input
 	{
@@ -49,10 +38,6 @@ namespace UnityEngine
 		public static string inputString { get; private set; }
 		public static Vector3 mousePosition { get { return mousePos; } }
 		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
-		public static bool anyKey { get { return frameButtons.Count > 0; } }
-		public static bool anyKeyDown { get { foreach (string b in frameButtons) if (!lastButtons.Contains(b)) return true; return false; } }
 
 		internal static void Reset() { axes.Clear(); buttons.Clear(); lastButtons.Clear(); frameButtons.Clear(); typed = string.Empty; inputString = string.Empty; }
 
@@ -66,22 +51,13 @@ namespace UnityEngine
 		}
 
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetButton(string buttonName) { return frameButtons.Contains(buttonName); }
-		public static bool GetButtonDown(string buttonName) { return frameButtons.Contains(buttonName) && !lastButtons.Contains(buttonName); }
-		public static bool GetButtonUp(string buttonName) { return !frameButtons.Contains(buttonName) && lastButtons.Contains(buttonName); }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 800; } }
-		public static float dpi { get { return 96f; } }
-		public static bool fullScreen;
-		public static int sleepTimeout;
 	}
 
 	public enum RuntimePlatform
@@ -94,11 +70,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isWebPlayer { get { return false; } }
-		public static int targetFrameRate = 60;
-		public static bool runInBackground;
 
 		static void Print(string line) { Host.Output.Add(line); }
 
@@ -176,32 +147,16 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
 		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { string v = Get(key, 's'); return v ?? defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	/// <summary>Logs go to standard error, so standard output stays the host's screen.</summary>
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); Host.Errors.Add(Convert.ToString(message)); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); Host.Errors.Add(exception.ToString()); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute { }
 }

@@ -21,14 +21,9 @@ namespace UnityEngine
 		}
 
 		public static bool IsVersionCached(string url, int version) { return File.Exists(PathOf(url, version)); }
-
-		public static bool CleanCache() {
-			if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
-			return true;
-		}
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		const float LATENCY = 0.5f;
 		const float BYTES_PER_SECOND = 65536f;
@@ -47,8 +42,6 @@ namespace UnityEngine
 				return string.IsNullOrEmpty(dir) ? Path.Combine(AppContext.BaseDirectory, "www") : dir;
 			}
 		}
-
-		public WWW(string url) : this(url, -1) { }
 
 		WWW(string url, int version) {
 			this.url = url;
@@ -87,9 +80,5 @@ namespace UnityEngine
 		}
 
 		public string error { get { return isDone ? failure : null; } }
-		public byte[] bytes { get { return isDone ? data : null; } }
-		public string text { get { return isDone && data != null ? System.Text.Encoding.UTF8.GetString(data) : null; } }
-
-		public void Dispose() { }
 	}
 }
