@@ -228,7 +228,6 @@ namespace UnityEngine
 		public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
 		public static void SetButton(string button, bool down) { if (down) Input.buttons.Add(button); else Input.buttons.Remove(button); }
 		public static void TypeText(string text) { Input.typed += text; }
-		public static void SetMousePosition(Vector3 position) { Input.mousePos = position; }
 
 		/// <summary>Sends a message by name to every active MonoBehaviour (as the player does for Unity's own events).</summary>
 		public static void Broadcast(string message, params object[] args) {

@@ -74,14 +74,11 @@ namespace UnityEngine
 	public class BoxCollider : Collider { }
 
 	public enum LightShadows { None, Hard, Soft }
-	public enum LightType { Spot, Directional, Point, Area }
 
 	public class Light : Behaviour
 	{
 		public LightShadows shadows = LightShadows.None;
 	}
-
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>Orthographic and perspective screen/world maths for a 1280x800 screen.</summary>
 	public class Camera : Behaviour
@@ -116,9 +113,8 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		float playStart = -1f;
 
-		public void Play() { playStart = Time.time; }
+		public void Play() { }
 	}
 
 	public class AudioListener : Behaviour { }

@@ -24,26 +24,21 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public static class Input
 	{
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static readonly HashSet<string> buttons = new HashSet<string>();
-		static readonly HashSet<string> lastButtons = new HashSet<string>();
 		static readonly HashSet<string> frameButtons = new HashSet<string>();
 		internal static string typed = string.Empty;
-		internal static Vector3 mousePos = new Vector3(640f, 400f, 0f);
 
 		public static string inputString { get; private set; }
-		public static Vector3 mousePosition { get { return mousePos; } }
+		/// <summary>There is no mouse: the pointer rests at the middle of the screen.</summary>
+		public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); } }
 		public static int touchCount { get { return 0; } }
 
-		internal static void Reset() { axes.Clear(); buttons.Clear(); lastButtons.Clear(); frameButtons.Clear(); typed = string.Empty; inputString = string.Empty; }
+		internal static void Reset() { axes.Clear(); buttons.Clear(); frameButtons.Clear(); typed = string.Empty; inputString = string.Empty; }
 
 		internal static void NextFrame() {
-			lastButtons.Clear();
-			lastButtons.UnionWith(frameButtons);
 			frameButtons.Clear();
 			frameButtons.UnionWith(buttons);
 			inputString = typed;
