@@ -57,7 +57,6 @@ public class SoundEffect : MonoBehaviour {
 	}
 
 	static void Play(AudioSource source, float pitch) {
-		if (thisobj == null) return;
 		source.pitch = pitch;
 		source.Play();
 	}
