@@ -13,7 +13,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static bool loading;
 		internal static event Action BeforeUpdate;
@@ -140,7 +140,7 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static void ScheduleDestroy(Object obj, float time) { destroyQueue.Add(new KeyValuePair<Object, float>(obj, time)); }
+		internal static void ScheduleDestroy(Object obj) { destroyQueue.Add(obj); }
 
 		internal static void DestroyNow(Object obj) {
 			if (obj.destroyed) return;
@@ -188,9 +188,9 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 			ForEachRunning("LateUpdate");
 			ResumeCoroutines(true);
-			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray()) {
-				if (d.Value <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.Key); }
-			}
+			Object[] destroyed = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object d in destroyed) DestroyNow(d);
 			behaviours.RemoveAll(mb => mb.destroyed);
 		}
 	}

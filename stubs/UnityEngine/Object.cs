@@ -29,8 +29,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, Time.time + t); }
+		public static void Destroy(Object obj) { if (obj) Engine.ScheduleDestroy(obj); }
 
 		public static T FindObjectOfType<T>() where T : Object {
 			T[] all = FindObjectsOfType<T>();
