@@ -2080,7 +2080,8 @@ public class MenuItems : MonoBehaviour
 			name = menuItemObject.itemData.name,
 			itemDictionary = menuItemObject.itemData.itemDictionary,
 			actionParam = menuItemObject.itemData.actionParam,
-			action = menuItemObject.itemData.action
+			action = menuItemObject.itemData.action,
+			fullOnly = menuItemObject.itemData.fullOnly
 		});
 		list.Add(new MenuItemData
 		{

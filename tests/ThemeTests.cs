@@ -33,6 +33,14 @@ public class ThemeTests
 			Assert.Equal(new[] { "  Unlock Full Version", "> Buy now!" }, game.Rows.Take(2));
 			game.Open("Cancel");
 			Assert.Equal("  CardMatch 3D", game.Rows[0]);
+			if (rows[0] == "Unlock Full Version") continue;
+			// The help page's title row is gated as the row itself is.
+			game.Open(rows.Take(rows.Length - 1).ToArray());
+			game.Select(rows.Last());
+			game.Do("help");
+			game.Open(rows.Last());
+			Assert.Equal(new[] { "  Unlock Full Version", "> Buy now!" }, game.Rows.Take(2));
+			game.Open("Cancel");
 		}
 		game.Open("Theme");
 		Assert.True(ActionShows(game, "Buy now!", "^> Processing...$"));
@@ -41,6 +49,11 @@ public class ThemeTests
 		game.Open("Back");
 		Assert.Equal("  CardMatch 3D", game.Rows[0]);
 		Assert.Equal("Unlock Full Version", game.Rows[7].Substring(2));
+		game.Open("New Game", "Special Modes");
+		game.Select("2 or 3?");
+		game.Do("help");
+		game.Open("2 or 3?");
+		Assert.Equal(new[] { "  2 or 3?", "> Start Game!" }, game.Rows.Take(2));
 	});
 
 	[Fact]
