@@ -19,6 +19,7 @@ public class CardAnim : MonoBehaviour {
 	private float ShadowFade {
 		set {
 			if(Mathf.Approximately(value, 0)) {
+				if(shadowRend.sharedMaterial != defaultShadowMat) Destroy(shadowRend.sharedMaterial);
 				shadowRend.sharedMaterial = defaultShadowMat;
 				shadowRend.enabled = true;
 			} else if(Mathf.Approximately(value, 1)){

@@ -29,7 +29,7 @@ public class CardMaterials : MonoBehaviour {
 		// Walks a grid 8 tiles wide and 4 tiles high: 26 fronts fill three full rows and two tiles
 		// of the fourth.
 		for(int j = 0; j < 26; j++) {
-			Vector4 tmp = new Vector4(y + tileWidth, x + addX - halftile, y + addY - tileWidth, x + halftile);
+			Vector4 tmp = new Vector4(y + tileWidth, x + addX + halftile, y + addY - tileWidth, x - halftile);
 			y += addY;
 			if(y > 1-addY/2f) {
 				y = 0;
@@ -41,7 +41,7 @@ public class CardMaterials : MonoBehaviour {
 		}
 			
 		// After the loop, x and y point at the 27th cell, which is used as the back face.
-		backFace = new Vector4(y + tileWidth, x + addX - halftile, y + addY - tileWidth, x + halftile);
+		backFace = new Vector4(y + tileWidth, x + addX + halftile, y + addY - tileWidth, x - halftile);
 		
 		RandomizeCards();
 	}

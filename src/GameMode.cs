@@ -30,6 +30,7 @@ public class GameMode
         TotalPairs = clone.TotalPairs;
         SecondsToMove = clone.SecondsToMove;
         ContinueAfterSuccess = clone.ContinueAfterSuccess;
+        TimeAttack = clone.TimeAttack;
         MixedCardsInPair = clone.MixedCardsInPair;
         PowerUps = clone.PowerUps;
         PowerDowns = clone.PowerDowns;

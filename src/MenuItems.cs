@@ -2485,7 +2485,7 @@ public class MenuItems : MonoBehaviour
 				playerMode.name = "Net " + num4++;
 				playerMode.network = true;
 			}
-			if (num5 == 1)
+			else if (num5 == 1)
 			{
 				// Skill 0..100 becomes 0..1 for the AI config, and the label shows skill+1. The
 				// default 49 gives 0.49 and "CPU 50".

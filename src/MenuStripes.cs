@@ -44,7 +44,7 @@ public class MenuStripes : MonoBehaviour {
     private int checkFrames;
 
     public Transform GetStripe(int index) {
-        return stripes[Mathf.RoundToInt(Mathf.Repeat(-yoff_new - index, StripeNum))];
+        return stripes[Mathf.RoundToInt(Mathf.Repeat(-yoff_new - index, StripeNum)) % StripeNum];
     }
 
     public static void UpdateStripeColors() {

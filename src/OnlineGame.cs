@@ -113,6 +113,7 @@ public class OnlineGame : MonoBehaviour {
     }
 
     public static void JoinFacebookGame(string id, string name) {
+        endingGame = false;
         thisobj.menuItems.LoadMenu("Online Game Message");
         thisobj.StartCoroutine(thisobj.FindNetworkGame(null, "FB" + id));
         Debug.Log("Joining Facebook Game ID: " + id);
@@ -140,6 +141,7 @@ public class OnlineGame : MonoBehaviour {
     public static void JoinNetworkGame(HostData server) {
         NetworkConnectionError err = Network.Connect(server);
         if (err != NetworkConnectionError.NoError) {
+            thisobj.OnFailedToConnect(err);
             return;
         }
         OnlineMessage("Waiting for players...");
@@ -443,7 +445,9 @@ public class OnlineGame : MonoBehaviour {
         gameManager.ForceEndGame("Disconnected");
     }
 
-    private void OnFailedToConnect() {
+    private void OnFailedToConnect(NetworkConnectionError error) {
+        OnlineMessage("Connection failed");
+        OnlineDetail(error.ToString());
     }
 
     private void OnPlayerConnected(NetworkPlayer player) {

@@ -18,8 +18,8 @@ public class OnlineTests
 		readonly StringBuilder output = new StringBuilder();
 		int mark;
 
-		public Instance(string dir, string name) {
-			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\"") {
+		public Instance(string dir, string name, string args = "") {
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\" " + args) {
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 			};
 			info.Environment["UNITY_PLAYERPREFS"] = Path.Combine(dir, name + ".txt");
@@ -71,6 +71,11 @@ public class OnlineTests
 			b.Send("down", "action", "action", "type \\bBob", "down", "action");
 			a.WaitFor("Bob | Score: 0");
 			b.WaitFor("Bob | Score: 0");
+			// A third player finds the full server listed, and is told that joining failed.
+			using (Instance c = new Instance(dir, "c")) {
+				c.Send("down", "action", "down", "action");
+				c.WaitFor("Connection failed");
+			}
 			a.Send("wait 2", "action", "wait 2");
 			// The first row with the card flipped face up, its face id in the highlight.
 			string flipped = a.WaitFor(line => System.Text.RegularExpressions.Regex.IsMatch(line, "^\\[ *\\d+\\]"));
@@ -81,13 +86,35 @@ public class OnlineTests
 		}
 	}
 
+	[Fact]
+	public void FacebookJoinAfterACancelledSearchIsToldWhenTheHostLeaves() => Fresh.Run(() => {
+		TestGame game = new TestGame();
+		game.Open("Play Online", "Find Open Game", "Cancel");
+		using (Instance a = new Instance(Path.GetDirectoryName(System.Environment.GetEnvironmentVariable("UNITY_MASTERSERVER_DIR")), "a", "--facebook-user 42")) {
+			a.Send("down", "action", "down", "down", "down", "down", "action", "action");
+			a.WaitFor("Waiting for 1 player...");
+			OnlineGame.JoinFacebookGame("42", "Ann");
+			WaitFor(game, "Score:");
+			a.Send("quit");
+			WaitFor(game, "Server connection lost");
+		}
+	});
+
+	static void WaitFor(TestGame game, string text) {
+		for (int i = 0; i < 400 && !game.Screen.Contains(text); i++) { game.Wait(0.1f); Thread.Sleep(100); }
+		Assert.Contains(text, game.Screen);
+	}
+
 	static T Call<T>(object target, string method, params object[] args) {
 		return (T)target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 	}
 
 	[Fact]
 	public void GameModeHandshakeGivesEachClientItsOwnSeat() => Fresh.Run(() => {
-		OnlineGame online = new TestGame().Scene.onlineGame;
+		TestGame game = new TestGame();
+		game.Open("Play Online", "Host Online Game");
+		Assert.Equal(new[] { "Player", "Net 1" }, game.Scene.menuItems.GenerateGameMode().Players.Select(p => p.name));
+		OnlineGame online = game.Scene.onlineGame;
 		GameMode mode = new GameMode { CardsInPair = 3, TotalPairs = 7, SecondsToMove = 25, ContinueAfterSuccess = true, MixedCardsInPair = true, PowerUps = true };
 		mode.Players.Add(new PlayerMode { name = "Ann;<PLAYEREND>" });
 		mode.Players.Add(new PlayerMode { name = "CPU 50", ai = AI_Difficulty.GenAI_config(0.49f, 3) });
