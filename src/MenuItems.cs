@@ -16,8 +16,7 @@ public class MenuItems : MonoBehaviour
 	private const string THEME_SIMP = "Simple";
 
 	/// <summary>
-	/// These preset strings repeat the literals inside menuData. Editing one does not change the
-	/// other.
+	/// Rule and player-type presets that menuData's rows are built from.
 	/// </summary>
 	private const string DEFAULT_AI_DIFFICULTY = "0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;";
 
@@ -339,54 +338,54 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "MUSIC_VOL;101;80;0;1",
+					actionParam = MUSIC_VOL,
 					name = "Music Volume"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "SOUND_VOL;101;80;0;1",
+					actionParam = SOUND_VOL,
 					name = "Sound Volume"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "SHADOWS;1",
+					actionParam = SHADOWS,
 					name = "Shadows",
 					itemHelpRecord = "SHADOWS"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "MOTION_BLUR;1",
+					actionParam = MOTION_BLUR,
 					name = "Motion Blur",
 					itemHelpRecord = "MOTION BLUR"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "DECORATIONS;1",
+					actionParam = DECORATIONS,
 					name = "Decorations",
 					itemHelpRecord = "DECORATIONS"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CAMERA_MOV;101;80;0;1",
+					actionParam = CAMERA_MOVEMENT,
 					name = "Camera Floating",
 					itemHelpRecord = "CAMERA MOVEMENT"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "FLIP_SPEED;101;80;0;1",
+					actionParam = FLIP_SPEED,
 					name = "Card Flip Speed",
 					itemHelpRecord = "FLIP SPEED"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "CARD_SELECT_SOUND;1",
+					actionParam = CARD_SELECT_SOUND,
 					name = "Card Highlight Sound",
 					itemHelpRecord = "CARD SELECT SOUND"
 				},
@@ -468,28 +467,28 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Cards,Difficulty,Power;PLAYERS;0;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Cards,Difficulty,Power;PLAYERS;0;" + NORMAL_RULES + ";" + LOCAL_VS_CPU,
 					name = "Player vs Computer",
 					itemHelpRecord = "PLAYER VS CPU"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Cards,Players,Power;PLAYERS;0;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0;0PLAYER_TYPE;0;1PLAYER_TYPE;0;2PLAYER_TYPE;0;3PLAYER_TYPE;0;",
+					actionParam = "Cards,Players,Power;PLAYERS;0;" + NORMAL_RULES + ";" + ALL_LOCAL,
 					name = "Player vs Player",
 					itemHelpRecord = "PLAYER VS PLAYER"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Special Modes;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0",
+					actionParam = "Special Modes;" + NORMAL_RULES,
 					name = "Special Modes",
 					itemHelpRecord = "SPECIAL MODES"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenuBackReg,
-					actionParam = "Custom Game;PLAYERS;2;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Custom Game;PLAYERS;2;" + NORMAL_RULES + ";" + LOCAL_VS_CPU,
 					name = "Custom Game",
 					itemHelpRecord = "CUSTOM GAME",
 					fullOnly = true
@@ -497,7 +496,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Time Attack;CARD_PAIRS;24;SAME_CARDS;0;TIME_ATTACK;1;0PLAYER_TYPE;0;1PLAYER_TYPE;0;2PLAYER_TYPE;0;3PLAYER_TYPE;0;",
+					actionParam = "Time Attack;" + TIME_ATTACK + ";" + ALL_LOCAL,
 					name = "Time Attack",
 					itemHelpRecord = "TIME ATTACK"
 				},
@@ -527,13 +526,13 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CARD_PAIRS;25;11;4;2",
+					actionParam = CARD_PAIRS_DOUBLE,
 					name = "Cards"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "POWER_UPS_DOWNS;1",
+					actionParam = POWER_UPS_DOWNS,
 					name = "Power Ups/Downs",
 					itemHelpRecord = "POWER"
 				},
@@ -566,21 +565,21 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Pairs,Difficulty,Power;CARD_PAIRS;8;SAME_CARDS;1;MIX_MANY_CARDS;1;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Pairs,Difficulty,Power;" + TWO_OR_THREE_RULES + LOCAL_VS_CPU,
 					name = "2 or 3?",
 					itemHelpRecord = "2 OR 3"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Pairs,Difficulty,Power;CARD_PAIRS;8;SAME_CARDS;3;MIX_MANY_CARDS;1;TIME_LIMIT;35;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Pairs,Difficulty,Power;" + CARD_MIX_RULES + LOCAL_VS_CPU,
 					name = "Card Mix",
 					itemHelpRecord = "CARD MIX"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Pairs,Difficulty,Power;CARD_PAIRS;8;SAME_CARDS;1;MIX_MANY_CARDS;0;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Pairs,Difficulty,Power;" + TRIPLES_RULES + LOCAL_VS_CPU,
 					name = "Triples",
 					itemHelpRecord = "TRIPLES",
 					fullOnly = true
@@ -588,7 +587,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Difficulty,Power;CARD_PAIRS;0;SAME_CARDS;6;MIX_MANY_CARDS;0;TIME_LIMIT;50;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Difficulty,Power;" + FIRST_TAKES_ALL_RULES + LOCAL_VS_CPU,
 					name = "First takes all",
 					itemHelpRecord = "FIRST TAKES ALL",
 					fullOnly = true
@@ -596,7 +595,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Difficulty,Power;CARD_PAIRS;1;SAME_CARDS;13;MIX_MANY_CARDS;1;TIME_LIMIT;50;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;0PLAYER_TYPE;0;1PLAYER_TYPE;1;2PLAYER_TYPE;3;3PLAYER_TYPE;3;",
+					actionParam = "Difficulty,Power;" + LUCKY_PAIR_RULES + LOCAL_VS_CPU,
 					name = "Lucky Pair",
 					itemHelpRecord = "LUCKY PAIR",
 					fullOnly = true
@@ -621,42 +620,42 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Back,
-					actionParam = "CARD_PAIRS;8;SAME_CARDS;0;MIX_MANY_CARDS;0;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;",
+					actionParam = CLASSIC_RULES,
 					name = "Classic",
 					itemHelpRecord = "CLASSIC"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Back,
-					actionParam = "CARD_PAIRS;8;SAME_CARDS;1;MIX_MANY_CARDS;1;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;",
+					actionParam = TWO_OR_THREE_RULES,
 					name = "2 or 3?",
 					itemHelpRecord = "2 OR 3"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Back,
-					actionParam = "CARD_PAIRS;8;SAME_CARDS;1;MIX_MANY_CARDS;0;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;",
+					actionParam = TRIPLES_RULES,
 					name = "Triples",
 					itemHelpRecord = "TRIPLES"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Back,
-					actionParam = "CARD_PAIRS;8;SAME_CARDS;3;MIX_MANY_CARDS;1;TIME_LIMIT;35;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;",
+					actionParam = CARD_MIX_RULES,
 					name = "Card Mix",
 					itemHelpRecord = "CARD MIX"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Back,
-					actionParam = "CARD_PAIRS;0;SAME_CARDS;6;MIX_MANY_CARDS;0;TIME_LIMIT;50;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;",
+					actionParam = FIRST_TAKES_ALL_RULES,
 					name = "First takes all",
 					itemHelpRecord = "FIRST TAKES ALL"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Back,
-					actionParam = "CARD_PAIRS;1;SAME_CARDS;13;MIX_MANY_CARDS;1;TIME_LIMIT;50;TIME_LIMIT_ENABLED;1;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;",
+					actionParam = LUCKY_PAIR_RULES,
 					name = "Lucky Pair",
 					itemHelpRecord = "LUCKY PAIR"
 				},
@@ -738,14 +737,14 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CARD_PAIRS;25;11;2;1",
+					actionParam = CARD_PAIRS,
 					name = "Card Pairs",
 					itemHelpRecord = "CARD PAIRS"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "SAME_CARDS;13;0;2;1",
+					actionParam = CARDS_IN_PAIR,
 					name = "Cards in Pair",
 					itemHelpRecord = "CARDS IN PAIR"
 				},
@@ -776,19 +775,19 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "TIME_LIMIT_ENABLED;1",
+					actionParam = TIME_LIMIT_ENABLED,
 					name = "Time Limit"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "TIME_LIMIT;111;19;10;1",
+					actionParam = TIME_LIMIT,
 					name = "Time Limit"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "POWER_UPS_DOWNS;1",
+					actionParam = POWER_UPS_DOWNS,
 					name = "Power Ups/Downs",
 					itemHelpRecord = "POWER"
 				},
@@ -844,7 +843,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "0AI_DIFFICULTY;100;49;1;1",
+					actionParam = "0" + AI_DIFFICULTY,
 					name = "CPU 1 skill",
 					itemDictionary = "CPU1SKILL",
 					itemHelpRecord = "AI_SKILL"
@@ -852,7 +851,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "1AI_DIFFICULTY;100;49;1;1",
+					actionParam = "1" + AI_DIFFICULTY,
 					name = "CPU 2 skill",
 					itemDictionary = "CPU2SKILL",
 					itemHelpRecord = "AI_SKILL"
@@ -860,7 +859,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "2AI_DIFFICULTY;100;49;1;1",
+					actionParam = "2" + AI_DIFFICULTY,
 					name = "CPU 3 skill",
 					itemDictionary = "CPU3SKILL",
 					itemHelpRecord = "AI_SKILL"
@@ -868,7 +867,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "3AI_DIFFICULTY;100;49;1;1",
+					actionParam = "3" + AI_DIFFICULTY,
 					name = "CPU 4 skill",
 					itemDictionary = "CPU4SKILL",
 					itemHelpRecord = "AI_SKILL"
@@ -960,20 +959,20 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CARD_PAIRS;25;11;4;2",
+					actionParam = CARD_PAIRS_DOUBLE,
 					name = "Cards"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "1AI_DIFFICULTY;100;49;1;1",
+					actionParam = "1" + AI_DIFFICULTY,
 					name = "Difficulty",
 					itemHelpRecord = "AI_SKILL"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "POWER_UPS_DOWNS;1",
+					actionParam = POWER_UPS_DOWNS,
 					name = "Power Ups/Downs",
 					itemHelpRecord = "POWER"
 				},
@@ -1004,21 +1003,21 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CARD_PAIRS;25;11;2;1",
+					actionParam = CARD_PAIRS,
 					name = "Pairs",
 					itemHelpRecord = "CARD PAIRS"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "1AI_DIFFICULTY;100;49;1;1",
+					actionParam = "1" + AI_DIFFICULTY,
 					name = "Difficulty",
 					itemHelpRecord = "AI_SKILL"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "POWER_UPS_DOWNS;1",
+					actionParam = POWER_UPS_DOWNS,
 					name = "Power Ups/Downs",
 					itemHelpRecord = "POWER"
 				},
@@ -1049,14 +1048,14 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "1AI_DIFFICULTY;100;49;1;1",
+					actionParam = "1" + AI_DIFFICULTY,
 					name = "Difficulty",
 					itemHelpRecord = "AI_SKILL"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "POWER_UPS_DOWNS;1",
+					actionParam = POWER_UPS_DOWNS,
 					name = "Power Ups/Downs",
 					itemHelpRecord = "POWER"
 				},
@@ -1087,19 +1086,19 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CARD_PAIRS;25;11;4;2",
+					actionParam = CARD_PAIRS_DOUBLE,
 					name = "Cards"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "PLAYERS;3;0;2;1",
+					actionParam = PLAYERS,
 					name = "Players"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "POWER_UPS_DOWNS;1",
+					actionParam = POWER_UPS_DOWNS,
 					name = "Power Ups/Downs",
 					itemHelpRecord = "POWER"
 				},
@@ -1380,14 +1379,14 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Start Online Game;PLAYERS;0;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0;0PLAYER_TYPE;0;1PLAYER_TYPE;2;2PLAYER_TYPE;2;3PLAYER_TYPE;2;",
+					actionParam = "Start Online Game;PLAYERS;0;" + NORMAL_RULES + ";" + LOCAL_VS_3ONLINE,
 					name = "Host Online Game",
 					itemHelpRecord = "HOST ONLINE GAME"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
-					actionParam = "Start Online Game;PLAYERS;0;CARD_PAIRS;8;SAME_CARDS;0;TIME_ATTACK;0;0AI_DIFFICULTY;49;1AI_DIFFICULTY;49;2AI_DIFFICULTY;49;3AI_DIFFICULTY;49;TIME_LIMIT;20;TIME_LIMIT_ENABLED;1;MIX_MANY_CARDS;0;0PLAYER_TYPE;0;1PLAYER_TYPE;2;2PLAYER_TYPE;2;3PLAYER_TYPE;2;",
+					actionParam = "Start Online Game;PLAYERS;0;" + NORMAL_RULES + ";" + LOCAL_VS_3ONLINE,
 					name = "Facebook Game",
 					itemHelpRecord = "FACEBOOK GAME"
 				},
@@ -1443,25 +1442,25 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.StartGame,
-					actionParam = "0PLAYER_TYPE;0;1PLAYER_TYPE;2;2PLAYER_TYPE;2;3PLAYER_TYPE;2;",
+					actionParam = LOCAL_VS_3ONLINE,
 					name = "Start Game"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "CARD_PAIRS;25;11;4;2",
+					actionParam = CARD_PAIRS_DOUBLE,
 					name = "Cards"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "PLAYERS;3;0;2;1",
+					actionParam = PLAYERS,
 					name = "Players"
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "PRIVATE_SERVER;0",
+					actionParam = PRIVATE_SERVER,
 					name = "Private Server",
 					itemHelpRecord = "PRIVATE SERVER"
 				},
@@ -1475,7 +1474,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenuBackReg,
-					actionParam = "Custom Game;0PLAYER_TYPE;0;1PLAYER_TYPE;2;2PLAYER_TYPE;3;3PLAYER_TYPE;3;PLAYERS;2;",
+					actionParam = "Custom Game;" + LOCAL_VS_ONLINE + "PLAYERS;2;",
 					name = "Custom Game",
 					itemHelpRecord = "CUSTOM GAME",
 					fullOnly = true
@@ -1566,7 +1565,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Switch,
-					actionParam = "PRIVATE_SERVER;0",
+					actionParam = PRIVATE_SERVER,
 					name = "Private Server",
 					itemHelpRecord = "PRIVATE SERVER"
 				},
@@ -1707,7 +1706,7 @@ public class MenuItems : MonoBehaviour
 				new MenuItemData
 				{
 					action = MenuItemActions.Slider,
-					actionParam = "PAGE;1;0;1;1",
+					actionParam = PAGE_SLIDER,
 					name = "Page",
 					itemDictionary = "PAGE SLIDER"
 				},
@@ -2261,13 +2260,13 @@ public class MenuItems : MonoBehaviour
 		switch (theme)
 		{
 		case ThemeManager.Themes.Tropic:
-			return "Tropical";
+			return THEME_TROP;
 		case ThemeManager.Themes.Fantasy:
-			return "Fantasy";
+			return THEME_FANT;
 		case ThemeManager.Themes.SciFi:
-			return "Sci-Fi";
+			return THEME_SCIF;
 		case ThemeManager.Themes.Simple:
-			return "Simple";
+			return THEME_SIMP;
 		default:
 			return "???";
 		}
