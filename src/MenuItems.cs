@@ -1,9 +1,7 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public class MenuItems : MonoBehaviour
 {
@@ -1854,19 +1852,19 @@ public class MenuItems : MonoBehaviour
 		case "CAMERA_MOV":
 			// Sliders store 0..100 (and 101 as an upper bound in their params), so this gives a
 			// 0..1 factor. For example, 80 gives 0.8.
-			cameraMov = (float)val / 100f;
+			cameraMov = val / 100f;
 			break;
 		case "MUSIC_VOL":
-			SoundEffect.MusicVolume = (float)val / 100f;
+			SoundEffect.MusicVolume = val / 100f;
 			break;
 		case "SOUND_VOL":
-			SoundEffect.SoundVolume = (float)val / 100f;
+			SoundEffect.SoundVolume = val / 100f;
 			break;
 		case "FLIP_SPEED":
 			// Maps 0..100 onto a speed factor of 1..4. For example, 0 gives 1, 50 gives 2.5 and
 			// 100 gives 4. Values above 100 extrapolate because Mathf.Lerp clamps t only to 0..1,
 			// so 101 still gives 4.
-			FlipSpeed = Mathf.Lerp(1f, 4f, (float)val / 100f);
+			FlipSpeed = Mathf.Lerp(1f, 4f, val / 100f);
 			break;
 		case "SHADOWS":
 			// Any value other than 1 turns shadows off. Only exactly 1 gives soft shadows.
@@ -1972,32 +1970,32 @@ public class MenuItems : MonoBehaviour
 		menuStripes = GetComponent<MenuStripes>();
 		currentItems = new List<MenuItemObject>();
 		menuStrings = new Dictionary<string, string>();
-		// Narrower screens get more stripes so the rows keep their proportions. num is 1 at an
-		// aspect ratio of 1.6 or wider. At 4:3 (1.333) it is 1.2, so 12 stripes would become
+		// Narrower screens get more stripes so the rows keep their proportions. stripeScale is 1
+		// at an aspect ratio of 1.6 or wider. At 4:3 (1.333) it is 1.2, so 12 stripes would become
 		// ceil(14.4) = 15.
-		float num = Mathf.Max(1f, 1.6f / ((float)Screen.width / (float)Screen.height));
-		menuStripes.stripenum = Mathf.CeilToInt((float)menuStripes.stripenum * num);
+		float stripeScale = Mathf.Max(1f, 1.6f / ((float)Screen.width / Screen.height));
+		menuStripes.stripenum = Mathf.CeilToInt(menuStripes.stripenum * stripeScale);
 		// The stripe count is kept even so base_yoff (count/2 - 0.5) centres the rows. Continuing
 		// the example, 15 drops to 14, giving base_yoff 6.5 and an orthographic size of 7.
 		if ((menuStripes.stripenum & 1) == 1)
 		{
 			menuStripes.stripenum--;
 		}
-		HUDcam.orthographicSize = (float)menuStripes.stripenum / 2f;
-		menuStripes.base_yoff = (float)menuStripes.stripenum / 2f - 0.5f;
+		HUDcam.orthographicSize = menuStripes.stripenum / 2f;
+		menuStripes.base_yoff = menuStripes.stripenum / 2f - 0.5f;
 		menuTriggers = new List<GameObject>();
 		for (int i = 0; i < menuStripes.stripenum; i++)
 		{
-			GameObject gameObject = (GameObject)Object.Instantiate(menuSelect_prefab);
-			gameObject.transform.parent = base.transform;
+			GameObject trigger = (GameObject)Instantiate(menuSelect_prefab);
+			trigger.transform.parent = transform;
 			// One click/hover trigger per stripe, stacked one world unit apart and centred on
 			// base_yoff. The trigger id equals the row index in currentItems.
-			gameObject.transform.localPosition = Vector3.down * ((float)i - menuStripes.base_yoff);
-			TriggerEventSource component = gameObject.GetComponent<TriggerEventSource>();
-			component.id = i;
-			component.TriggerMouseButtonUp += MenuItemClicked;
-			component.TriggerMouseOver += MenuItemHover;
-			menuTriggers.Add(gameObject);
+			trigger.transform.localPosition = Vector3.down * (i - menuStripes.base_yoff);
+			TriggerEventSource triggerSource = trigger.GetComponent<TriggerEventSource>();
+			triggerSource.id = i;
+			triggerSource.TriggerMouseButtonUp += MenuItemClicked;
+			triggerSource.TriggerMouseOver += MenuItemHover;
+			menuTriggers.Add(trigger);
 		}
 		// The dictionary is built before padding. The padding item has no itemDictionary, so it is
 		// never registered either way.
@@ -2073,8 +2071,8 @@ public class MenuItems : MonoBehaviour
 		// row as a title, the help text, blanks up to stripenum-2, and a Back that reopens the
 		// current menu. With 14 stripes that is 1 + 1 + 11 + 1 = 14. The help key must exist in
 		// HelpText.menuHelp, or the lookup throws.
-		List<MenuItemData> list = new List<MenuItemData>();
-		list.Add(new MenuItemData
+		List<MenuItemData> helpPage = new List<MenuItemData>();
+		helpPage.Add(new MenuItemData
 		{
 			name = menuItemObject.itemData.name,
 			itemDictionary = menuItemObject.itemData.itemDictionary,
@@ -2082,26 +2080,26 @@ public class MenuItems : MonoBehaviour
 			action = menuItemObject.itemData.action,
 			fullOnly = menuItemObject.itemData.fullOnly
 		});
-		list.Add(new MenuItemData
+		helpPage.Add(new MenuItemData
 		{
 			action = MenuItemActions.Text,
 			name = HelpText.menuHelp[menuItemObject.itemData.itemHelpRecord]
 		});
 		for (int i = 2; i < menuStripes.stripenum - 1; i++)
 		{
-			list.Add(new MenuItemData
+			helpPage.Add(new MenuItemData
 			{
 				action = MenuItemActions.Text,
 				name = string.Empty
 			});
 		}
-		list.Add(new MenuItemData
+		helpPage.Add(new MenuItemData
 		{
 			action = MenuItemActions.OpenMenu,
 			actionParam = currentMenu,
 			name = "Back"
 		});
-		LoadMenu(list);
+		LoadMenu(helpPage);
 		SoundEffect.PlayPowerFind(1f);
 	}
 
@@ -2116,10 +2114,10 @@ public class MenuItems : MonoBehaviour
 		{
 			return;
 		}
-		string[] array = source.Split(';');
-		for (int i = 0; i < array.Length - 1; i += 2)
+		string[] pairs = source.Split(';');
+		for (int i = 0; i < pairs.Length - 1; i += 2)
 		{
-			WriteVar(array[i], int.Parse(array[i + 1]));
+			WriteVar(pairs[i], int.Parse(pairs[i + 1]));
 		}
 	}
 
@@ -2151,13 +2149,13 @@ public class MenuItems : MonoBehaviour
 			}
 		}
 		List<MenuItemData> list = menuData["Player Type"];
-		int num = 0;
+		int typeIndex = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
 			if (list[i].action == MenuItemActions.OpenMenu)
 			{
-				list[i].name = "Player " + (playerID + 1) + ": " + playerTypeItems[num];
-				list[i].actionParam = returnToMenu + ";" + playerID + "PLAYER_TYPE;" + num++;
+				list[i].name = "Player " + (playerID + 1) + ": " + playerTypeItems[typeIndex];
+				list[i].actionParam = returnToMenu + ";" + playerID + "PLAYER_TYPE;" + typeIndex++;
 			}
 		}
 	}
@@ -2172,13 +2170,13 @@ public class MenuItems : MonoBehaviour
 		{
 		case "Main Menu":
 		{
-			MenuItemData menuItemData = menuItems["REMOVE_ADS"];
+			MenuItemData unlockItem = menuItems["REMOVE_ADS"];
 			// Once the full version is owned, the unlock row becomes a blank, unclickable item.
 			// Nothing here turns it back.
 			if (PurchaseManager.Full)
 			{
-				menuItemData.action = MenuItemActions.Nothing;
-				menuItemData.name = string.Empty;
+				unlockItem.action = MenuItemActions.Nothing;
+				unlockItem.name = string.Empty;
 			}
 			break;
 		}
@@ -2189,21 +2187,21 @@ public class MenuItems : MonoBehaviour
 			}
 			// Labels come from the cached option names indexed by the stored type code. A stored
 			// code outside 0..3 would throw here.
-			for (int j = 0; j < 4; j++)
+			for (int i = 0; i < 4; i++)
 			{
-				menuItems[j + "PLAYER_TYPE"].name = "Player " + (j + 1) + ": " + playerTypeItems[ReadVar(j + "PLAYER_TYPE", 0)];
+				menuItems[i + "PLAYER_TYPE"].name = "Player " + (i + 1) + ": " + playerTypeItems[ReadVar(i + "PLAYER_TYPE", 0)];
 			}
 			// A skill slider is usable only for players whose type is CPU (1).
-			for (int k = 0; k < 4; k++)
+			for (int i = 0; i < 4; i++)
 			{
-				menuItems["CPU" + (k + 1) + "SKILL"].action = ((ReadVar(k + "PLAYER_TYPE", 0) != 1) ? MenuItemActions.Disable : MenuItemActions.Slider);
+				menuItems["CPU" + (i + 1) + "SKILL"].action = ReadVar(i + "PLAYER_TYPE", 0) == 1 ? MenuItemActions.Slider : MenuItemActions.Disable;
 			}
 			break;
 		case "Custom Game":
 		{
 			GameMode gameMode = GenerateGameMode();
 			// Server setup is offered only when the current settings produce an online game.
-			menuItems["CUSTOM_GAME_SERVER"].action = ((!gameMode.OnlineGame) ? MenuItemActions.Disable : MenuItemActions.OpenMenu);
+			menuItems["CUSTOM_GAME_SERVER"].action = gameMode.OnlineGame ? MenuItemActions.OpenMenu : MenuItemActions.Disable;
 			break;
 		}
 		case "Theme":
@@ -2215,21 +2213,21 @@ public class MenuItems : MonoBehaviour
 				LoadMenu("Download Required");
 				return false;
 			}
-			ThemeManager.Themes themes = (ThemeManager.Themes)ReadVar("CARD_THEME", 0);
-			ThemeManager.Themes themes2 = (ThemeManager.Themes)ReadVar("SOUND_THEME", 0);
-			ThemeManager.Themes themes3 = (ThemeManager.Themes)ReadVar("ENV_THEME", 0);
-			menuItems["CARDS_THEME"].name = "Cards: " + ThemeName(themes);
-			menuItems["SOUND_THEME"].name = "Sound: " + ThemeName(themes2);
-			menuItems["ENV_THEME"].name = "Scene: " + ThemeName(themes3);
+			ThemeManager.Themes cardTheme = (ThemeManager.Themes)ReadVar("CARD_THEME", 0);
+			ThemeManager.Themes soundTheme = (ThemeManager.Themes)ReadVar("SOUND_THEME", 0);
+			ThemeManager.Themes envTheme = (ThemeManager.Themes)ReadVar("ENV_THEME", 0);
+			menuItems["CARDS_THEME"].name = "Cards: " + ThemeName(cardTheme);
+			menuItems["SOUND_THEME"].name = "Sound: " + ThemeName(soundTheme);
+			menuItems["ENV_THEME"].name = "Scene: " + ThemeName(envTheme);
 			// If the three parts differ, the global label shows "(Custom)" rather than one theme
 			// name.
-			if (themes != themes2 || themes != themes3 || themes2 != themes3)
+			if (cardTheme != soundTheme || cardTheme != envTheme || soundTheme != envTheme)
 			{
 				menuItems["GLOBAL_THEME"].name = "Global: (Custom)";
 			}
 			else
 			{
-				menuItems["GLOBAL_THEME"].name = "Global: " + ThemeName(themes);
+				menuItems["GLOBAL_THEME"].name = "Global: " + ThemeName(cardTheme);
 			}
 			break;
 		}
@@ -2238,14 +2236,14 @@ public class MenuItems : MonoBehaviour
 			break;
 		case "Progress":
 		{
-			string text = PlayerStats.LeaderboardsName();
-			menuItems["OPEN LEADERBOARDS"].name = text;
+			string serviceName = PlayerStats.LeaderboardsName();
+			menuItems["OPEN LEADERBOARDS"].name = serviceName;
 			// An empty name from PlayerStats means the service is not available, so the row is
 			// disabled.
-			menuItems["OPEN LEADERBOARDS"].action = (string.IsNullOrEmpty(text) ? MenuItemActions.Disable : MenuItemActions.OpenLeaderboards);
-			text = PlayerStats.AchievementsName();
-			menuItems["OPEN ACHIEVEMENTS"].name = text;
-			menuItems["OPEN ACHIEVEMENTS"].action = (string.IsNullOrEmpty(text) ? MenuItemActions.Disable : MenuItemActions.OpenAchievements);
+			menuItems["OPEN LEADERBOARDS"].action = string.IsNullOrEmpty(serviceName) ? MenuItemActions.Disable : MenuItemActions.OpenLeaderboards;
+			serviceName = PlayerStats.AchievementsName();
+			menuItems["OPEN ACHIEVEMENTS"].name = serviceName;
+			menuItems["OPEN ACHIEVEMENTS"].action = string.IsNullOrEmpty(serviceName) ? MenuItemActions.Disable : MenuItemActions.OpenAchievements;
 			break;
 		}
 		case "Purchase":
@@ -2461,41 +2459,41 @@ public class MenuItems : MonoBehaviour
 		{
 			gameMode.SecondsToMove = 0;
 		}
-		gameMode.PowerUps = (gameMode.PowerDowns = ReadVar("POWER_UPS_DOWNS", 1) == 1);
+		gameMode.PowerUps = gameMode.PowerDowns = ReadVar("POWER_UPS_DOWNS", 1) == 1;
 		gameMode.TimeAttack = ReadVar("TIME_ATTACK", 1) == 1;
 		gameMode.Players = new List<PlayerMode>();
 		// Time Attack always has one seat, whatever PLAYERS says. Otherwise PLAYERS 0..2 gives
 		// 2..4 seats.
-		int num = (gameMode.TimeAttack ? 1 : (ReadVar("PLAYERS", 1) + 2));
-		int num2 = 1;
-		int num4 = 1;
-		for (int i = 0; i < num; i++)
+		int seats = gameMode.TimeAttack ? 1 : ReadVar("PLAYERS", 1) + 2;
+		int localNumber = 1;
+		int netNumber = 1;
+		for (int i = 0; i < seats; i++)
 		{
 			PlayerMode playerMode = new PlayerMode();
-			int num5 = ReadVar(i + "PLAYER_TYPE", 0);
+			int playerType = ReadVar(i + "PLAYER_TYPE", 0);
 			// Type 3 (Off) leaves the seat out, so the players list can be shorter than the seat
 			// count.
-			if (num5 == 3)
+			if (playerType == 3)
 			{
 				continue;
 			}
-			if (num5 == 2)
+			if (playerType == 2)
 			{
-				playerMode.name = "Net " + num4++;
+				playerMode.name = "Net " + netNumber++;
 				playerMode.network = true;
 			}
-			else if (num5 == 1)
+			else if (playerType == 1)
 			{
 				// Skill 0..100 becomes 0..1 for the AI config, and the label shows skill+1. The
 				// default 49 gives 0.49 and "CPU 50".
-				playerMode.ai = AI_Difficulty.GenAI_config((float)ReadVar(i + "AI_DIFFICULTY", 49) / 100f, gameMode.CardsInPair);
+				playerMode.ai = AI_Difficulty.GenAI_config(ReadVar(i + "AI_DIFFICULTY", 49) / 100f, gameMode.CardsInPair);
 				playerMode.name = "CPU " + (ReadVar(i + "AI_DIFFICULTY", 49) + 1);
 			}
 			else
 			{
 				// Only the first human seat takes the nickname. A blank or whitespace nickname
 				// falls back to "Player".
-				if (num2 == 1)
+				if (localNumber == 1)
 				{
 					playerMode.name = ReadStr("NICKNAME", "Player");
 					if (playerMode.name.Trim().Length == 0)
@@ -2505,9 +2503,9 @@ public class MenuItems : MonoBehaviour
 				}
 				else
 				{
-					playerMode.name = "Player " + num2;
+					playerMode.name = "Player " + localNumber;
 				}
-				num2++;
+				localNumber++;
 			}
 			gameMode.Players.Add(playerMode);
 		}
@@ -2533,11 +2531,11 @@ public class MenuItems : MonoBehaviour
 	/// </summary>
 	public void LoadMenu(string name, MenuItemData item = null)
 	{
-		string[] array = name.Split(';');
-		name = array[0];
-		for (int i = 1; i < array.Length - 1; i += 2)
+		string[] parts = name.Split(';');
+		name = parts[0];
+		for (int i = 1; i < parts.Length - 1; i += 2)
 		{
-			WriteVar(array[i], int.Parse(array[i + 1]));
+			WriteVar(parts[i], int.Parse(parts[i + 1]));
 		}
 		// Only OpenMenuBackReg records where to return, overwriting any earlier entry for the
 		// target. Back items in the target rely on this.
@@ -2556,11 +2554,11 @@ public class MenuItems : MonoBehaviour
 		// through a Back item, which keeps the old title.
 		if (item != null && item.name != "Back")
 		{
-			foreach (MenuItemData item2 in list)
+			foreach (MenuItemData row in list)
 			{
-				if (item2.action == MenuItemActions.AutoHeading)
+				if (row.action == MenuItemActions.AutoHeading)
 				{
-					item2.name = item.name;
+					row.name = item.name;
 				}
 			}
 		}
@@ -2568,20 +2566,20 @@ public class MenuItems : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the rows for a menu list. num3 is the index of the first named row, the heading in
-	/// padded menus.
+	/// Rebuilds the rows for a menu list. firstNamed is the index of the first named row, the
+	/// heading in padded menus.
 	/// </summary>
 	public void LoadMenu(List<MenuItemData> items)
 	{
-		int? num = null;
-		MenuItemObject menuItemObject = null;
-		float num2 = 0f;
-		int num3 = 0;
+		int? keptIndex = null;
+		MenuItemObject keptItem = null;
+		float keptOffset = 0f;
+		int firstNamed = 0;
 		for (int i = 0; i < items.Count; i++)
 		{
 			if (items[i].name != string.Empty)
 			{
-				num3 = i;
+				firstNamed = i;
 				break;
 			}
 		}
@@ -2596,71 +2594,69 @@ public class MenuItems : MonoBehaviour
 				if (currentItems[k].itemData.name == items[j].name && items[j].name != string.Empty)
 				{
 					menuStripes.ResetStripeColors();
-					menuStripes.SetStripeColor(menuStripes.GetStripe(j - k - num3), ColorManager.Colors.MenuStripeA);
-					menuStripes.targetyoff += (float)(j - k);
-					num = k;
-					menuItemObject = currentItems[k];
-					num2 = menuItemObject.transform.localPosition.y + (float)j;
+					menuStripes.SetStripeColor(menuStripes.GetStripe(j - k - firstNamed), ColorManager.Colors.MenuStripeA);
+					menuStripes.targetyoff += j - k;
+					keptIndex = k;
+					keptItem = currentItems[k];
+					keptOffset = keptItem.transform.localPosition.y + j;
 					found = true;
 					break;
 				}
 			}
 		}
-		if (menuItemObject == null)
+		if (keptItem == null)
 		{
-			if (base.name != "Empty")
+			if (name != "Empty")
 			{
 				menuStripes.targetyoff = 0f;
 			}
 			menuStripes.ResetStripeColors();
-			menuStripes.SetStripeColor(menuStripes.GetStripe(-num3), ColorManager.Colors.MenuStripeA);
+			menuStripes.SetStripeColor(menuStripes.GetStripe(-firstNamed), ColorManager.Colors.MenuStripeA);
 		}
 		// Every old row except the reused one fades out.
-		for (int l = 0; l < currentItems.Count; l++)
+		for (int i = 0; i < currentItems.Count; i++)
 		{
-			if (l != (num ?? (-1)))
+			if (i != keptIndex)
 			{
-				currentItems[l].Disappear();
+				currentItems[i].Disappear();
 			}
 		}
 		currentItems.Clear();
-		int num4 = 0;
-		for (int m = 0; m < items.Count; m++)
+		for (int i = 0; i < items.Count; i++)
 		{
-			bool flag = menuItemObject != null && items[m].name == menuItemObject.itemData.name;
-			MenuItemObject menuItemObject2;
-			if (flag)
+			bool reused = keptItem != null && items[i].name == keptItem.itemData.name;
+			MenuItemObject row;
+			if (reused)
 			{
-				menuItemObject2 = menuItemObject;
+				row = keptItem;
 			}
 			else
 			{
-				GameObject gameObject = null;
 				// The prefab is chosen by action: slider, text, or the plain item for everything
 				// else.
-				gameObject = ((items[m].action != MenuItemActions.Slider) ? ((items[m].action != MenuItemActions.Text) ? menuItem_prefab : menuTextItem_prefab) : menuSliderItem_prefab);
-				menuItemObject2 = ((GameObject)Object.Instantiate(gameObject)).GetComponent<MenuItemObject>();
+				GameObject prefab = items[i].action == MenuItemActions.Slider ? menuSliderItem_prefab : items[i].action == MenuItemActions.Text ? menuTextItem_prefab : menuItem_prefab;
+				row = ((GameObject)Instantiate(prefab)).GetComponent<MenuItemObject>();
 			}
-			if (items[m].action == MenuItemActions.Disable)
+			if (items[i].action == MenuItemActions.Disable)
 			{
-				menuStripes.SetStripeColor(menuStripes.GetStripe(-m), ColorManager.Colors.DisabledColor);
+				menuStripes.SetStripeColor(menuStripes.GetStripe(-i), ColorManager.Colors.DisabledColor);
 			}
-			if (items[m].action == MenuItemActions.Text)
+			if (items[i].action == MenuItemActions.Text)
 			{
-				menuStripes.SetStripeColor(menuStripes.GetStripe(-m), ColorManager.Colors.DisabledColor);
+				menuStripes.SetStripeColor(menuStripes.GetStripe(-i), ColorManager.Colors.DisabledColor);
 			}
-			menuItemObject2.transform.parent = itemParent;
+			row.transform.parent = itemParent;
 			// Rows are placed one unit apart, offset by the reused row's current position so they
 			// line up with it.
-			menuItemObject2.transform.localPosition = Vector3.down * ((float)m - num2 - (float)num4);
-			menuItemObject2.Init(items[m]);
-			if (!flag)
+			row.transform.localPosition = Vector3.down * (i - keptOffset);
+			row.Init(items[i]);
+			if (!reused)
 			{
 				// New rows fade in from the side opposite their stripe's scale sign.
-				menuItemObject2.FadeDir = (0f - Mathf.Sign(menuStripes.GetStripe(m).transform.localScale.x));
-				menuItemObject2.FadeIn();
+				row.FadeDir = -Mathf.Sign(menuStripes.GetStripe(i).transform.localScale.x);
+				row.FadeIn();
 			}
-			currentItems.Add(menuItemObject2);
+			currentItems.Add(row);
 		}
 		// The highlight restarts from -1, so moving by 1 lands on the first clickable row.
 		highlightedId = -1;
@@ -2682,11 +2678,11 @@ public class MenuItems : MonoBehaviour
 		loadingScreen.SetActive(Loading);
 		// The page slider writes PAGE through WriteVar. Polling it here is how a slider change
 		// swaps the page text.
-		int num = ReadVar("PAGE", 0);
-		if (lastPage != num)
+		int page = ReadVar("PAGE", 0);
+		if (lastPage != page)
 		{
-			OpenPage(num);
-			lastPage = num;
+			OpenPage(page);
+			lastPage = page;
 		}
 		itemParent.transform.localPosition = Vector3.up * (menuStripes.base_yoff - menuStripes.yoffset) - Vector3.forward;
 		helpIconX = HUDcam.ViewportToWorldPoint(Vector3.zero).x + 0.5f;
@@ -2717,11 +2713,11 @@ public class MenuItems : MonoBehaviour
 		{
 			// Back presses the lowest clickable row, which is where these menus put their Back or
 			// Cancel item.
-			for (int num2 = currentItems.Count - 1; num2 >= 0; num2--)
+			for (int i = currentItems.Count - 1; i >= 0; i--)
 			{
-				if (ClickableMenuItem(currentItems[num2].itemData.action))
+				if (ClickableMenuItem(currentItems[i].itemData.action))
 				{
-					MenuItemClicked(num2, false);
+					MenuItemClicked(i, false);
 					break;
 				}
 			}
@@ -2737,7 +2733,7 @@ public class MenuItems : MonoBehaviour
 		if (Mathf.Abs(sliderMove) > 1f)
 		{
 			SliderItem((int)sliderMove);
-			sliderMove -= (float)(int)sliderMove;
+			sliderMove -= (int)sliderMove;
 		}
 	}
 
@@ -2772,53 +2768,53 @@ public class MenuItems : MonoBehaviour
 	/// </summary>
 	private List<string> PageText(List<string> lines)
 	{
-		List<string> list = new List<string>();
-		StringBuilder stringBuilder = new StringBuilder();
-		string text = lines[lines.Count - 1];
-		int num = 0;
+		List<string> pages = new List<string>();
+		StringBuilder page = new StringBuilder();
+		string lastLine = lines[lines.Count - 1];
+		int pageLines = 0;
 		foreach (string line in lines)
 		{
-			stringBuilder.AppendLine(line);
-			if (++num == 13 || line == text)
+			page.AppendLine(line);
+			if (++pageLines == 13 || line == lastLine)
 			{
-				list.Add(stringBuilder.ToString());
-				stringBuilder = new StringBuilder();
-				num = 0;
+				pages.Add(page.ToString());
+				page = new StringBuilder();
+				pageLines = 0;
 			}
 		}
-		return list;
+		return pages;
 	}
 
 	private List<string> GenAchievements()
 	{
 		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
-		int num = 0;
-		foreach (PlayerStats.Achievement achievement3 in Achievements.achievements)
+		List<string> hints = new List<string>();
+		int colored = 0;
+		foreach (PlayerStats.Achievement achievement in Achievements.achievements)
 		{
-			string text;
-			if (PlayerStats.HasAchievement(achievement3))
+			string line;
+			if (PlayerStats.HasAchievement(achievement))
 			{
 				// Earned achievements alternate between two colours. Unearned ones are greyed, and
 				// their descriptions are saved as hints.
-				text = (((num++ & 1) == 0) ? "^cFF0F" : "^c0F0F");
+				line = (colored++ & 1) == 0 ? "^cFF0F" : "^c0F0F";
 			}
 			else
 			{
-				text = "^cFFF6";
-				list2.Add(achievement3.description);
+				line = "^cFFF6";
+				hints.Add(achievement.description);
 			}
-			text += achievement3.name;
-			list.Add(text);
+			line += achievement.name;
+			list.Add(line);
 		}
 		list.Add(string.Empty);
 		list.Add("^cF00FTo get more achievements, try the following:^cFFFF");
 		// Hints are listed in random order, drawing and removing one at a time.
-		while (list2.Count > 0)
+		while (hints.Count > 0)
 		{
-			int index = UnityEngine.Random.Range(0, list2.Count);
-			list.Add((((num++ & 1) == 0) ? "^cFFFF" : "^cFCCF") + list2[index]);
-			list2.RemoveAt(index);
+			int index = Random.Range(0, hints.Count);
+			list.Add(((colored++ & 1) == 0 ? "^cFFFF" : "^cFCCF") + hints[index]);
+			hints.RemoveAt(index);
 		}
 		return list;
 	}
@@ -2914,16 +2910,16 @@ public class MenuItems : MonoBehaviour
 	/// </summary>
 	private void PadMenuData(int stripes)
 	{
-		foreach (KeyValuePair<string, List<MenuItemData>> menuDatum in menuData)
+		foreach (KeyValuePair<string, List<MenuItemData>> menu in menuData)
 		{
-			int num = stripes - menuDatum.Value.Count;
-			for (int i = 0; i < num / 2; i++)
+			int padding = stripes - menu.Value.Count;
+			for (int i = 0; i < padding / 2; i++)
 			{
-				menuDatum.Value.Insert(0, emptyItem);
+				menu.Value.Insert(0, emptyItem);
 			}
-			for (int j = 0; j < num - num / 2; j++)
+			for (int i = 0; i < padding - padding / 2; i++)
 			{
-				menuDatum.Value.Insert(menuDatum.Value.Count, emptyItem);
+				menu.Value.Insert(menu.Value.Count, emptyItem);
 			}
 		}
 	}
@@ -2935,11 +2931,11 @@ public class MenuItems : MonoBehaviour
 	private void BuildMenuItemDict()
 	{
 		menuItems = new Dictionary<string, MenuItemData>();
-		foreach (KeyValuePair<string, List<MenuItemData>> menuDatum in menuData)
+		foreach (KeyValuePair<string, List<MenuItemData>> menu in menuData)
 		{
-			foreach (MenuItemData item in menuDatum.Value)
+			foreach (MenuItemData item in menu.Value)
 			{
-				if (item.itemDictionary != null && !(item.itemDictionary == string.Empty))
+				if (item.itemDictionary != null && item.itemDictionary != string.Empty)
 				{
 					menuItems.Add(item.itemDictionary, item);
 				}
