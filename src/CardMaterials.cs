@@ -25,19 +25,17 @@ public class CardMaterials : MonoBehaviour {
 		float addY = 0.125f;
 		
 		front_faces = new Vector4[26];
-		int ind = 0;
 		// Walks a grid 8 tiles wide and 4 tiles high: 26 fronts fill three full rows and two tiles
 		// of the fourth.
 		for(int j = 0; j < 26; j++) {
-			Vector4 tmp = new Vector4(y + tileWidth, x + addX + halftile, y + addY - tileWidth, x - halftile);
+			Vector4 face = new Vector4(y + tileWidth, x + addX + halftile, y + addY - tileWidth, x - halftile);
 			y += addY;
 			if(y > 1-addY/2f) {
 				y = 0;
 				x += addX;
 			}
 			
-			front_faces[ind] = tmp;
-			ind++;
+			front_faces[j] = face;
 		}
 			
 		// After the loop, x and y point at the 27th cell, which is used as the back face.
@@ -49,14 +47,14 @@ public class CardMaterials : MonoBehaviour {
 	public static void RandomizeCards() {
 		// Shuffles by repeatedly moving a random remaining entry into a new list; assumes
 		// front_faces is non-empty.
-		var arr = new System.Collections.Generic.List<Vector4>(front_faces);
-		var arr2 = new System.Collections.Generic.List<Vector4>(arr.Count);
+		var remaining = new System.Collections.Generic.List<Vector4>(front_faces);
+		var shuffled = new System.Collections.Generic.List<Vector4>(remaining.Count);
 		
 		do {
-			int randi = Random.Range(0, arr.Count);
-			arr2.Add(arr[randi]);
-			arr.RemoveAt(randi);
-		} while(arr.Count > 0);
-		front_faces = arr2.ToArray();
+			int randi = Random.Range(0, remaining.Count);
+			shuffled.Add(remaining[randi]);
+			remaining.RemoveAt(randi);
+		} while(remaining.Count > 0);
+		front_faces = shuffled.ToArray();
 	}
 }

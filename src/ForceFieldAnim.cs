@@ -28,7 +28,7 @@ public class ForceFieldAnim : MonoBehaviour
         {
             // Picks one of 32x32 cells: Random.Range with ints excludes gridRatio, so each axis
             // lands on 0..31/32 (e.g. 7 gives 0.21875), then adds offset.
-            renderer.sharedMaterial.mainTextureOffset = new Vector2 (Random.Range(0, gridRatio)/32.0f, Random.Range(0, gridRatio)/32.0f) + offset;
+            renderer.sharedMaterial.mainTextureOffset = new Vector2 (Random.Range(0, gridRatio)/(float)gridRatio, Random.Range(0, gridRatio)/(float)gridRatio) + offset;
             yield return new WaitForSeconds (0.1f);
         }
     }

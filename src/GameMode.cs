@@ -83,7 +83,7 @@ public class GameMode
         if (!MixedCardsInPair)
             return CardsInPair;
 
-        return Mathf.RoundToInt(Mathf.Lerp(2, CardsInPair, (float)pairIndex / (float)(TotalPairs - 1)));
+        return Mathf.RoundToInt(Mathf.Lerp(2, CardsInPair, (float)pairIndex / (TotalPairs - 1)));
     }
 
     /// <summary>

@@ -109,12 +109,9 @@ public class MenuItemObject : MonoBehaviour
 
         //TYPING:
         if (typingActive) {
-            char oneChar;
-
             // Backspace removes one character and Enter or Return ends typing. Any other character
             // is accepted only while the text is under 16 characters.
-            foreach (char inputchar in Input.inputString) {
-                oneChar = inputchar;
+            foreach (char oneChar in Input.inputString) {
                 if (oneChar == '\b') {
                     typeString = typeString.Substring(0, Mathf.Max(0, typeString.Length - 1));
                 }
@@ -159,7 +156,7 @@ public class MenuItemObject : MonoBehaviour
             // actionParam is "var;max;default;start;mul". RemoveEmptyEntries drops empty fields,
             // so an empty field shifts the later ones and breaks the parse.
             string[] split = itemData.actionParam.Split(new char[]{';'}, System.StringSplitOptions.RemoveEmptyEntries);
-            string temp = split[0];
+            string menuVar = split[0];
             int maximum = int.Parse(split[1]);
             int defVal = int.Parse(split[2]);
             sliderStart = int.Parse(split[3]);
@@ -168,8 +165,8 @@ public class MenuItemObject : MonoBehaviour
             slider = GetComponentInChildren<Slider>();
             slider.menuItemUpdate = this;
             slider.Maximum = maximum;
-            slider.MenuVar = temp;
-            slider.Value = MenuItems.ReadVar(temp, defVal);
+            slider.MenuVar = menuVar;
+            slider.Value = MenuItems.ReadVar(menuVar, defVal);
 
             transform.Find("Slider/Path").GetComponent<tk2dSprite>().color = ColorManager.Colors.MenuStripeA;
         }
