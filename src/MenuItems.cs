@@ -1165,25 +1165,25 @@ public class MenuItems : MonoBehaviour
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;0;SOUND_THEME;0;ENV_THEME;0",
-					name = "Global: Tropical"
+					name = "Global: " + THEME_TROP
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;1;SOUND_THEME;1;ENV_THEME;1",
-					name = "Global: Fantasy"
+					name = "Global: " + THEME_FANT
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;2;SOUND_THEME;2;ENV_THEME;2",
-					name = "Global: Sci-Fi"
+					name = "Global: " + THEME_SCIF
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;3;SOUND_THEME;3;ENV_THEME;3",
-					name = "Global: Simple"
+					name = "Global: " + THEME_SIMP
 				}
 			}
 		},
@@ -1199,25 +1199,25 @@ public class MenuItems : MonoBehaviour
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;0",
-					name = "Cards: Tropical"
+					name = "Cards: " + THEME_TROP
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;1",
-					name = "Cards: Fantasy"
+					name = "Cards: " + THEME_FANT
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;2",
-					name = "Cards: Sci-Fi"
+					name = "Cards: " + THEME_SCIF
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;CARD_THEME;3",
-					name = "Cards: Simple"
+					name = "Cards: " + THEME_SIMP
 				}
 			}
 		},
@@ -1233,25 +1233,25 @@ public class MenuItems : MonoBehaviour
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;SOUND_THEME;0",
-					name = "Sound: Tropical"
+					name = "Sound: " + THEME_TROP
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;SOUND_THEME;1",
-					name = "Sound: Fantasy"
+					name = "Sound: " + THEME_FANT
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;SOUND_THEME;2",
-					name = "Sound: Sci-Fi"
+					name = "Sound: " + THEME_SCIF
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;SOUND_THEME;3",
-					name = "Sound: Simple"
+					name = "Sound: " + THEME_SIMP
 				}
 			}
 		},
@@ -1267,25 +1267,25 @@ public class MenuItems : MonoBehaviour
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;ENV_THEME;0",
-					name = "Scene: Tropical"
+					name = "Scene: " + THEME_TROP
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;ENV_THEME;1",
-					name = "Scene: Fantasy"
+					name = "Scene: " + THEME_FANT
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;ENV_THEME;2",
-					name = "Scene: Sci-Fi"
+					name = "Scene: " + THEME_SCIF
 				},
 				new MenuItemData
 				{
 					action = MenuItemActions.OpenMenu,
 					actionParam = "Theme;ENV_THEME;3",
-					name = "Scene: Simple"
+					name = "Scene: " + THEME_SIMP
 				}
 			}
 		},
